@@ -1,5 +1,4 @@
 using System;
-using Talrilia.CALLAREL_GeneralSupport;
 
 namespace Talrilia.EllaRix.Database
 {

@@ -16,9 +16,7 @@ using Talrilia.CALLAREL_Operations.CustomConvert;			//SafeConvert
 using Talrilia.CALLAREL_Operations.CustomCollections;		//StringCollection
 
 using Talrilia.EllaRix.Marshaling;				//DoCallBack_FOFV, RPCHub
-using Talrilia.EllaRix.FormProcess;				//FormMessageBox
 using Talrilia.EllaRix.Config;					//Softwin3Config
-using Talrilia.EllaRix.Config.Menu;				//MenuCategory
 using Talrilia.EllaRix.Config.Database;			//Software configuration database items
 using Talrilia.EllaRix.Platform;				//Win32ReturnCode
 using Talrilia.EllaRix.Security;				//Encryption
@@ -47,7 +45,7 @@ namespace Talrilia.EllaRix.SoftwinAPI{
 		/// <param name="tableDef">Table definition, taking into account table type and reference IDs.</param>
 		/// <returns>Hash key.</returns>
 		//---------------------------------------------------------------
-		public abstract string OpenTable(SoftwinTableDefinition tableDef);
+		public virtual string OpenTable(SoftwinTableDefinition tableDef){throw UnsupportedCall("OpenTable");}
 		#endregion
 
 		#region Method: OpenTable
@@ -92,7 +90,7 @@ namespace Talrilia.EllaRix.SoftwinAPI{
 		/// Throws Solnovan Exceptions.
 		/// </remarks>
 		//---------------------------------------------------------------
-		public abstract string OpenMenu(string menuId);
+		public virtual string OpenMenu(string menuId){throw UnsupportedCall("OpenMenu");}
 		#endregion
 
 		#region Method: AddRecord
@@ -102,7 +100,7 @@ namespace Talrilia.EllaRix.SoftwinAPI{
 		/// </summary>
 		/// <param name="hashKey">Table hash key.</param>
 		//---------------------------------------------------------------
-		public abstract void AddRecord(string hashKey);
+		public virtual void AddRecord(string hashKey){throw UnsupportedCall("AddRecord");}
 		#endregion
 		#region Method: DeleteRecord
 		//---------------------------------------------------------------
@@ -111,7 +109,7 @@ namespace Talrilia.EllaRix.SoftwinAPI{
 		/// </summary>
 		/// <param name="hashKey">Table hash key.</param>
 		//---------------------------------------------------------------
-		public abstract void DeleteRecord(string hashKey);
+		public virtual void DeleteRecord(string hashKey){throw UnsupportedCall("DeleteRecord");}
 		#endregion
 
 		#region Method: BeginFindRecords
@@ -128,9 +126,9 @@ namespace Talrilia.EllaRix.SoftwinAPI{
 		/// <param name="includeProtectedRecords">Indicates whether to include protected records in results.</param>
 		/// <param name="findFinishedHandler">Record find results finished method.</param>
 		//---------------------------------------------------------------
-		public abstract void BeginFindRecords(	string tableHashKey, string [] validSearchStrings, string [] validSearchFieldNames,
+		public virtual void BeginFindRecords(	string tableHashKey, string [] validSearchStrings, string [] validSearchFieldNames,
 												string [] appendedSearchStrings, string [] appendedSearchFieldNames,
-												bool includeProtectedRecords, FindRecordsFinishEventHandler findFinishedHandler);
+												bool includeProtectedRecords, FindRecordsFinishEventHandler findFinishedHandler){throw UnsupportedCall("BeginFindRecords");}
 		#endregion
 		#region Method: FindRecords
 		//---------------------------------------------------------------
@@ -149,9 +147,9 @@ namespace Talrilia.EllaRix.SoftwinAPI{
 		/// Throws Solnovan Exceptions.
 		/// </remarks>
 		//---------------------------------------------------------------
-		public abstract DataTable FindRecords(	string tableHashKey, string [] validSearchStrings, string [] validSearchFieldNames,
+		public virtual DataTable FindRecords(	string tableHashKey, string [] validSearchStrings, string [] validSearchFieldNames,
 												string [] appendedSearchStrings, string [] appendedSearchFieldNames,
-												bool includeProtectedRecords);
+												bool includeProtectedRecords){throw UnsupportedCall("FindRecords");}
 		#endregion
 
 		#region Method: CloseHashKey

@@ -6,10 +6,8 @@ using Talrilia.CALLAREL_Operations.Exceptions;
 using Talrilia.CALLAREL_Operations.Diagnostics;
 using Talrilia.CALLAREL_Operations.Serialize;
 
-using Talrilia.EllaRix.DataLink;
 using Talrilia.EllaRix.ExternalLink;
 using Talrilia.EllaRix.Database;
-using Talrilia.EllaRix.Table;
 
 namespace Talrilia.EllaRix.SoftwinAPI
 {

@@ -13,12 +13,8 @@ namespace Talrilia.EllaRix.Config.Database{
 	/// column in the database. 
 	/// </summary>
 	//---------------------------------------------------------------
-	public class Softwin3Field: Softwin3DatabaseItem{
+	public partial class Softwin3Field: Softwin3DatabaseItem{
 		//Protected data members.
-		/// <summary>
-		/// The name of the field
-		/// </summary>
-		protected string _name = "";
 		/// <summary>
 		/// ID of field.
 		/// </summary>
@@ -66,29 +62,6 @@ namespace Talrilia.EllaRix.Config.Database{
 		//================================
 		// Public methods and data members
 		//================================
-		#region Method: Equals
-		//---------------------------------------------------------------
-		/// <summary>
-		/// Overrides the base class Equals method.
-		/// </summary>
-		/// <param name="obj">Object instance containing data for this class.</param>
-		/// <returns>Success or failure of the comparison.</returns>
-		/// <remarks>
-		/// Throws Solnovan exceptions.
-		/// </remarks>
-		//---------------------------------------------------------------
-		public override bool Equals(object obj){
-			// The cast is unchecked, so a non-field argument that fails the base comparison throws
-			// InvalidCastException. Parent must also be set for the comparison to work.
-			if(base.Equals(obj)){return true;}
-			//Now check the name
-			Softwin3Field field = (Softwin3Field)obj;
-			if(String.Compare(_name, field.Name, true) != 0){return false;}
-			//Now check parent
-			if(!Parent.Equals(field.Parent)){return false;}
-			return true;
-		}
-		#endregion
 		#region Method: GetHashCode
 		//---------------------------------------------------------------
 		/// <summary>
@@ -97,7 +70,7 @@ namespace Talrilia.EllaRix.Config.Database{
 		/// <returns>Hashcode</returns>
 		//---------------------------------------------------------------
 		public override int GetHashCode(){
-			// Equality is by name and parent, while the hash comes from the base class, so the two
+			// Equality is by name and table, while the hash comes from the base class, so the two
 			// may not agree in hashed collections.
 			return base.GetHashCode();
 		}
@@ -113,18 +86,6 @@ namespace Talrilia.EllaRix.Config.Database{
 		}
 		#endregion
 
-		/// <summary>
-		/// The name of the field
-		/// </summary>
-		public string Name{
-			get{
-				// Once the field has a parent, Name includes the parent prefix, and Equals
-				// compares that prefixed form.
-				if(Parent == null){return _name;}
-				return Parent.Name + " - " + _name;
-			}
-			set{_name = value;}
-		}
 		/// <summary>
 		/// ID of field.
 		/// </summary>
