@@ -72,5 +72,16 @@ namespace Talrilia.EllaRix.Tests
 			Assert.Throws<SolnovanException>(() => read.ParseMessageText("T2000|x|00", false));
 			Assert.Throws<SolnovanException>(() => read.ParseMessageText("T2000", false));
 		}
+
+		[Fact]
+		public void CommandTextHasFourDigitsAndUnknownCommandsAreRefused()
+		{
+			Assert.Equal("T0000", ExternalLinkSupport.GetExternalLinkCommandText(ExternalLinkCommand.T0000));
+			Assert.Equal("R0201", ExternalLinkSupport.GetExternalLinkCommandText(ExternalLinkCommand.R0201));
+			Assert.Equal("T2100", ExternalLinkSupport.GetExternalLinkCommandText(ExternalLinkCommand.T2100));
+			Assert.Equal(ExternalLinkCommand.T0000, ExternalLinkSupport.GetExternalLinkCommand("T0000"));
+			SolnovanException e = Assert.Throws<SolnovanException>(() => ExternalLinkSupport.GetExternalLinkCommand("T1234"));
+			Assert.Equal("External Link command not supported", e.Message);
+		}
 	}
 }

@@ -132,14 +132,13 @@ namespace Talrilia.EllaRix.ExternalLink
 			if(commandType == ExternalLinkCommandType.Transmit)
 			{
 				int decCommand = intCommand - 10000;
-				// IDs below 1000 are padded to four digits, so 10050 becomes "T0050". IDs below
-				// 100 get only one zero, so 10005 becomes "T05".
-				commandText = String.Format("T{0}{1}", decCommand < 1000 ? "0" : "", decCommand);
+				// IDs are padded to four digits, so 10050 becomes "T0050" and 10005 becomes "T0005".
+				commandText = String.Format("T{0:0000}", decCommand);
 			}
 			else if(commandType == ExternalLinkCommandType.Response)
 			{
 				int decCommand = intCommand - 20000;
-				commandText = String.Format("R{0}{1}", decCommand < 1000 ? "0" : "", decCommand);
+				commandText = String.Format("R{0:0000}", decCommand);
 			}
 			else
 			{
@@ -194,16 +193,13 @@ namespace Talrilia.EllaRix.ExternalLink
 			int internalCommand = Convert.ToInt32(commandID);
 			internalCommand += (commandPrefix == 'T' ? 10000 : 20000);
 
-			try
-			{
-				// Casting an int to an enum never throws, so an undefined value is returned as is
-				// rather than hitting this catch.
-				return (ExternalLinkCommand)internalCommand;
-			}
-			catch
+			// Casting an int to an enum never throws, so an undefined value is refused here.
+			if(!Enum.IsDefined(typeof(ExternalLinkCommand), internalCommand))
 			{
 				throw new SolnovanException("External Link command not supported", Convert.ToString(commandPrefix), Environment.StackTrace);
 			}
+
+			return (ExternalLinkCommand)internalCommand;
 		}
 
 		/// <summary>

@@ -217,9 +217,6 @@ namespace Talrilia.EllaRix.SoftwinAPI
 				//in synchronous mode - wait for a response
 				try
 				{
-					// SynchronousResponseWait throws if the mode is asynchronous. It is only
-					// reached here because the mode check above already routed asynchronous calls
-					// out.
 					SynchronousResponseWait(message);
 				}
 				catch
@@ -584,9 +581,6 @@ namespace Talrilia.EllaRix.SoftwinAPI
 			//wait for response
 			try
 			{
-				// This wait throws in asynchronous mode, so Database_Select, Database_Count and
-				// Database_Maximum all fail with "Waiting for synchronous response failed" unless
-				// the mode is synchronous.
 				SynchronousResponseWait(message);
 			}
 			catch
@@ -830,18 +824,12 @@ namespace Talrilia.EllaRix.SoftwinAPI
 		/// </summary>
 		/// <param name="externalMessage">External link message to wait for</param>
 		/// <exception cref="SolnovanInvalidParameterException">externalLink</exception>
-		/// <exception cref="SolnovanException">Can not use this method in asynchronous communication mode</exception>
 		/// <exception cref="SolnovanException">Synchronous response time out</exception>
 		protected void SynchronousResponseWait(ExternalLinkMessage externalMessage)
 		{
 			if(externalMessage == null)
 			{
 				throw new SolnovanInvalidParameterException("externalMessage", externalMessage, Environment.StackTrace);
-			}
-
-			if(_communicationMode == ExternalLinkCommsMode.Asynchronous)
-			{
-				throw new SolnovanException("Method not applicable for asynchronous communication", Environment.StackTrace);
 			}
 
 			// The timeout is read once when the wait starts, from the worker's properties.
