@@ -137,7 +137,7 @@ namespace Talrilia.EllaRix{
 			if(endIndex != defaultValue.Length - 1){
 				// The trailing quotes go in first, so that the positions before the reference are
 				// still valid for the later insertions.
-				defaultValue = defaultValue.Insert(defaultValue.Length - 1, "'");
+				defaultValue = defaultValue.Insert(defaultValue.Length, "'");
 				defaultValue = defaultValue.Insert(endIndex + 1, "'");
 			}
 			//Quote the text before the reference

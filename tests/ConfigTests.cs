@@ -73,6 +73,8 @@ namespace Talrilia.EllaRix.Tests
 			Assert.Equal("[STATION_ID]", Softwin3Support.GetDefaultValue_Access(Config.FindFieldByID("F2")));
 			field.Default = " Main road ";
 			Assert.Equal("Main road", Softwin3Support.GetDefaultValue_Access(field));
+			field.Default = "Item ~F1 x";
+			Assert.EndsWith("[STATION_ID]' x'", Softwin3Support.GetDefaultValue_Access(field));
 			field.Default = "~F9";
 			Assert.Equal("Invalid field ID", Assert.Throws<SolnovanException>(() => Softwin3Support.GetDefaultValue_Access(field)).Message);
 		}
