@@ -14,7 +14,7 @@ namespace Talrilia.EllaRix.ExternalLink
 	///		by '!' on an error response), the sequence number, each parameter, and last the checksum
 	///		(<see cref="ExternalLinkSupport.CalculateChecksum"/>) of all the text before that last '|'.
 	///		In a parameter, '|', '\' and every character outside printable ASCII are written as '\'
-	///		and the four hex digits of the character. Example: "T2000|3|7|SELECT NAME FROM STATIONS|46".
+	///		and the four hex digits of the character. Example: "T2000|3|7|SELECT NAME FROM STATIONS|26".
 	///		On the wire the text stands between STX and ETX, in ASCII.
 	///	</remarks>
 	public class ExternalLinkMessage
