@@ -13,7 +13,7 @@ namespace Talrilia.EllaRix.Database
 		///	</summary>
 		public const string TEXT = "Text";
 
-		internal readonly Softwin3DataTypeEnum _dataType = Softwin3DataTypeEnum.None;
+		private readonly Softwin3DataTypeEnum _dataType = Softwin3DataTypeEnum.None;
 
 		/// <summary>
 		///		Initializes an instance of the <see cref="Softwin3DataType"/> class.
