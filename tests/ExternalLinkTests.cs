@@ -37,7 +37,7 @@ namespace Talrilia.EllaRix.Tests
 				_client.Kill();
 		}
 
-		private void Start(ExternalLinkCommsMode mode, bool connectClient)
+		private int Start(ExternalLinkCommsMode mode, bool connectClient)
 		{
 			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
@@ -51,7 +51,7 @@ namespace Talrilia.EllaRix.Tests
 			_api.SetProperties(properties);
 			_api.StartAPI();
 			if (!connectClient)
-				return;
+				return port;
 
 			string clientPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CALLAREL_Client.exe");
 			ProcessStartInfo start = new ProcessStartInfo("mono", string.Format("\"{0}\" 127.0.0.1 {1} \"{2}\"", clientPath, port, _clientDatabase));
@@ -60,6 +60,7 @@ namespace Talrilia.EllaRix.Tests
 			_client = Process.Start(start);
 			for (int wait = 0; wait < 200 && !_api.IsAPIConnected(); wait++)
 				Thread.Sleep(100);
+			return port;
 		}
 
 		private Softwin3FieldData Data(string fieldName, object value)
@@ -149,6 +150,23 @@ namespace Talrilia.EllaRix.Tests
 			Assert.Equal("Error response received from CALLAREL_Client", e.Message);
 			e = Assert.Throws<SolnovanException>(() => _api.Database_Command("UPDATE STATIONS SET NOPE = 1", "T1", false));
 			Assert.Equal("Error response received from CALLAREL_Client", e.Message);
+		}
+
+		[Fact]
+		public void BytesOutsideAFrameAreSkippedAndTheFrameAfterThemIsRead()
+		{
+			int port = Start(ExternalLinkCommsMode.Synchronous, false);
+			ExternalLinkMessage leave = new ExternalLinkMessage();
+			leave.Command = ExternalLinkCommand.T9999;
+			byte[] frame = leave.GenerateExternalLinkMessageBuffer();
+			using (TcpClient client = new TcpClient("127.0.0.1", port))
+			{
+				NetworkStream stream = client.GetStream();
+				stream.Write(new byte[] { 0x03, (byte)'a', (byte)'b' }, 0, 3);
+				stream.Write(frame, 0, frame.Length);
+				stream.ReadTimeout = 10000;
+				Assert.Equal(0, stream.Read(new byte[16], 0, 16));
+			}
 		}
 
 		[Fact]

@@ -82,7 +82,7 @@ namespace Talrilia.EllaRix.ExternalLink
 							DeveloperTrace.TraceNotification("Dumping message from External Link Queue", ((ExternalLinkMessageQueueItem)_messageList[0]).Message.MessageID);
 						}
 					
-						if(_messageList.Count > _maxMessages)
+						if(_messageList.Count >= _maxMessages)
 						{
 							_messageList.RemoveAt(0);
 						}
@@ -134,16 +134,16 @@ namespace Talrilia.EllaRix.ExternalLink
 		/// </returns>
 		internal ExternalLinkMessage GetNextMessage(bool peekOnly)
 		{
-			//any objects - yes / no
-			if(_messageList.Count == 0)
-			{
-				return null;
-			}
-
 			ExternalLinkMessage nextMessage = null;
 
 			lock(_mutex)
 			{
+				//any objects - yes / no
+				if(_messageList.Count == 0)
+				{
+					return null;
+				}
+
 				//get the message
 				nextMessage = ((ExternalLinkMessageQueueItem)_messageList[0]).Message;
 

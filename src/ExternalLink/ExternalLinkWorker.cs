@@ -271,6 +271,7 @@ namespace Talrilia.EllaRix.ExternalLink
 				}
 				catch
 				{
+					_textFileLog.StopLogging(true);
 					return;
 				}
 			}
@@ -292,6 +293,7 @@ namespace Talrilia.EllaRix.ExternalLink
 				}
 				catch
 				{
+					_textFileLog.StopLogging(true);
 					return;
 				}
 			}
@@ -458,9 +460,9 @@ namespace Talrilia.EllaRix.ExternalLink
 					// Attempt to read the data
 					try
 					{
-						// The buffer is sized from Available, but a receive failure leaves
+						// The buffer is sized from Available, and a receive failure leaves
 						// receivedSize at 0 and the bytes unprocessed.
-						receivedSize = commSocket.Receive(sendBuffer, commSocket.Available, SocketFlags.None);
+						receivedSize = commSocket.Receive(sendBuffer, sendBuffer.Length, SocketFlags.None);
 					}
 					catch(Exception ex)
 					{
@@ -561,16 +563,17 @@ namespace Talrilia.EllaRix.ExternalLink
 				// Check for the 'STX' character
 				if (workingBuffer[index] == 0x02)
 				{
-					// Clear out the input buffer
+					// Clear out the input buffer and the bytes before the 'STX'
 					_inputBuffer = "";
-					index++;
+					workingBuffer = workingBuffer.Remove(0,index);
+					index = 1;
 				}
 
 					// Check for the 'ETX' character
 				else if (workingBuffer[index] == 0x03)
 				{
-					// Define the input buffer for parsing
-					_inputBuffer = workingBuffer.Substring(1,index-1);
+					// Define the input buffer for parsing; an 'ETX' with no 'STX' before it ends nothing
+					_inputBuffer = workingBuffer[0] == 0x02 ? workingBuffer.Substring(1,index-1) : "";
 
 					// Parse the input buffer
 					ParseInputBufferData();
