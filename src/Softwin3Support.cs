@@ -138,15 +138,15 @@ namespace Talrilia.EllaRix{
 				// The trailing quotes go in first, so that the positions before the reference are
 				// still valid for the later insertions.
 				defaultValue = defaultValue.Insert(defaultValue.Length, "'");
-				defaultValue = defaultValue.Insert(endIndex + 1, "'");
+				defaultValue = defaultValue.Insert(endIndex + 1, " & '");
 			}
 			//Quote the text before the reference
 			if(startIndex != 1){
-				defaultValue = defaultValue.Insert(startIndex - 1, "'");
+				defaultValue = defaultValue.Insert(startIndex - 1, "' & ");
 				defaultValue = defaultValue.Insert(0, "'");
 			}
 			// Every occurrence of the reference is replaced, not only the first one.
-			return defaultValue.Replace(string.Format("~{0}", fieldID), string.Format(" && [{0}]", referenceField.Name));
+			return defaultValue.Replace(string.Format("~{0}", fieldID), string.Format("[{0}]", referenceField.Name));
 		}
 		#endregion
 

@@ -74,7 +74,9 @@ namespace Talrilia.EllaRix.Tests
 			field.Default = " Main road ";
 			Assert.Equal("Main road", Softwin3Support.GetDefaultValue_Access(field));
 			field.Default = "Item ~F1 x";
-			Assert.EndsWith("[STATION_ID]' x'", Softwin3Support.GetDefaultValue_Access(field));
+			Assert.Equal("'Item ' & [STATION_ID] & ' x'", Softwin3Support.GetDefaultValue_Access(field));
+			field.Default = "~F1 x";
+			Assert.Equal("[STATION_ID] & ' x'", Softwin3Support.GetDefaultValue_Access(field));
 			field.Default = "~F9";
 			Assert.Equal("Invalid field ID", Assert.Throws<SolnovanException>(() => Softwin3Support.GetDefaultValue_Access(field)).Message);
 		}
