@@ -17,7 +17,7 @@ namespace Talrilia.EllaRix.Marshaling
 
         /// <summary>
         /// Created when the type is first used. If it is never disposed, its finalizer runs
-        /// Dispose(false), which still calls the native _Application_Finalize.
+        /// Dispose(false), which still calls the native _Application_Finalize if initialized.
         /// </summary>
         protected static PlatformInvoke GlobalInstance = new PlatformInvoke();
         protected static bool _isApplicationInitialized = false;
@@ -26,48 +26,48 @@ namespace Talrilia.EllaRix.Marshaling
         #region State Manager P/Invokes
 
         /// <summary>
-        /// The library is loaded from this fixed path on the first call to any import. The two
-        /// StateManager imports are called without the try/catch wrapping used by the other
-        /// wrappers.
+        /// The library is loaded by name, from beside this assembly or the search path, on the first
+        /// call to any import. The two StateManager imports are called without the try/catch
+        /// wrapping used by the other wrappers.
         /// </summary>
-        [DllImport(@"D:\WORK\SOFTWIN3\Exe\Debug\CALLAREL_DotNetAPI.dll", EntryPoint = "StateManager_GetLastErrorValue")]
+        [DllImport("CALLAREL_DotNetAPI.dll", EntryPoint = "StateManager_GetLastErrorValue")]
         private static extern Int32 StateManager_GetLastErrorValue();
 
-        [DllImport(@"D:\WORK\SOFTWIN3\Exe\Debug\CALLAREL_DotNetAPI.dll", EntryPoint = "StateManager_GetLastErrorInfo")]
+        [DllImport("CALLAREL_DotNetAPI.dll", EntryPoint = "StateManager_GetLastErrorInfo")]
         private static extern void StateManager_GetLastErrorInfo(ref IntPtr lpszValue);
 
         #endregion
 
         #region Application P/Invokes
 
-        [DllImport(@"D:\WORK\SOFTWIN3\Exe\Debug\CALLAREL_DotNetAPI.dll", EntryPoint = "_Application_Initialize")]
+        [DllImport("CALLAREL_DotNetAPI.dll", EntryPoint = "_Application_Initialize")]
         private static extern Int32 _Application_Initialize(string lpszAppName, Int64 nPort);
 
-        [DllImport(@"D:\WORK\SOFTWIN3\Exe\Debug\CALLAREL_DotNetAPI.dll", EntryPoint = "_Application_Finalize")]
+        [DllImport("CALLAREL_DotNetAPI.dll", EntryPoint = "_Application_Finalize")]
         private static extern Int32 _Application_Finalize();
 
-        [DllImport(@"D:\WORK\SOFTWIN3\Exe\Debug\CALLAREL_DotNetAPI.dll", EntryPoint = "_Application_Load")]
+        [DllImport("CALLAREL_DotNetAPI.dll", EntryPoint = "_Application_Load")]
         private static extern Int32 _Application_Load();
 
-        [DllImport(@"D:\WORK\SOFTWIN3\Exe\Debug\CALLAREL_DotNetAPI.dll", EntryPoint = "_Application_Unload")]
+        [DllImport("CALLAREL_DotNetAPI.dll", EntryPoint = "_Application_Unload")]
         private static extern Int32 _Application_Unload();
 
         #endregion
 
         #region Client Connection P/Invokes
 
-        [DllImport(@"D:\WORK\SOFTWIN3\Exe\Debug\CALLAREL_DotNetAPI.dll", EntryPoint = "_ClientConnection_Open", CharSet = CharSet.Ansi)]
+        [DllImport("CALLAREL_DotNetAPI.dll", EntryPoint = "_ClientConnection_Open", CharSet = CharSet.Ansi)]
         private static extern Int32 _ClientConnection_Open(string lpszHostName, string lpszProtocol, Int32 nPort);
 
-        [DllImport(@"D:\WORK\SOFTWIN3\Exe\Debug\CALLAREL_DotNetAPI.dll", EntryPoint = "_ClientConnection_Close")]
+        [DllImport("CALLAREL_DotNetAPI.dll", EntryPoint = "_ClientConnection_Close")]
         private static extern int _ClientConnection_Close();
         #endregion
 
         #region User Session P/Invokes
-        [DllImport(@"D:\WORK\SOFTWIN3\Exe\Debug\CALLAREL_DotNetAPI.dll", EntryPoint = "_UserSession_Start", CharSet = CharSet.Ansi)]
+        [DllImport("CALLAREL_DotNetAPI.dll", EntryPoint = "_UserSession_Start", CharSet = CharSet.Ansi)]
         private static extern Int32 _UserSession_Start(string lpszUserName, string lpszPassword);
 
-        [DllImport(@"D:\WORK\SOFTWIN3\Exe\Debug\CALLAREL_DotNetAPI.dll", EntryPoint = "_UserSession_End")]
+        [DllImport("CALLAREL_DotNetAPI.dll", EntryPoint = "_UserSession_End")]
         private static extern int _UserSession_End();
 
         #endregion
@@ -78,7 +78,7 @@ namespace Talrilia.EllaRix.Marshaling
         /// The bool goes to native code as a 4-byte Win32 BOOL by default. This import is public,
         /// so callers reach it directly, with no trace and no exception wrapping.
         /// </summary>
-        [DllImport(@"D:\WORK\SOFTWIN3\Exe\Debug\CALLAREL_DotNetAPI.dll", EntryPoint = "RPC_ExternalLinkWrite", CharSet = CharSet.Ansi)]
+        [DllImport("CALLAREL_DotNetAPI.dll", EntryPoint = "RPC_ExternalLinkWrite", CharSet = CharSet.Ansi)]
         public static extern Int32 RPC_ExternalLinkWrite(string lpszTableID, bool bReloadRam, string lpszSQL);
         #endregion
 
@@ -110,16 +110,19 @@ namespace Talrilia.EllaRix.Marshaling
  
         /// <summary>
         /// Both the dispose path and the finalizer path call Application_Finalize, whatever the
-        /// value of disposing.
+        /// value of disposing, once the application is initialized.
         /// </summary>
         protected virtual void Dispose(bool disposing) 
         {
-            Application_Finalize();
+            if (_isApplicationInitialized)
+                Application_Finalize();
         }
 
         ~PlatformInvoke()
         {
-            Dispose(false);
+            // An exception on the finalizer thread would end the process
+            try { Dispose(false); }
+            catch (SolnovanException) { }
         }
 
         #endregion
@@ -232,7 +235,7 @@ namespace Talrilia.EllaRix.Marshaling
 
 
         /// <summary>
-        /// Reached from Dispose. It does not change _isApplicationInitialized.
+        /// Reached from Dispose. It clears _isApplicationInitialized.
         /// </summary>
         protected static int Application_Finalize()
         {
@@ -247,6 +250,11 @@ namespace Talrilia.EllaRix.Marshaling
             catch (Exception pInvokeException)
             {
                 throw new SolnovanException("Platform invoke failed", pInvokeException);
+            }
+
+            if (returnValue != PINVOKE_RETURN_ERROR)
+            {
+                _isApplicationInitialized = false;
             }
 
             return returnValue;

@@ -1,7 +1,7 @@
 /* Stand-in for CALLAREL_DotNetAPI.dll, the host platform's C library that PlatformInvoke calls. It talks
    to no platform: it keeps the state that the calls imply, answers 0 for success, and answers 2 with a
    last-error text for a call out of order. Built with gcc as libCALLAREL_DotNetAPI.so by src's project;
-   under Mono the dllmap in src/Talrilia.EllaRix.dll.config points the DllImport name at it. */
+   Mono finds it beside the library under the DllImport name CALLAREL_DotNetAPI.dll. */
 #include <stdint.h>
 
 static int initialized, loaded, connected, session;
