@@ -61,10 +61,11 @@ public class AuditDatabase{
 
 		//Execute query
 		DataTable resultsDT = null;
-		// The connection is only closed when the query succeeds; if the query throws, it stays
-		// open.
 		try{resultsDT = _accessDB.ExecuteQuery("SELECT * FROM [AUDIT]");}
-		catch{throw new SolnovanException("Error loading audit database contents", Environment.StackTrace);}
+		catch{
+			_accessDB.CloseConnection();
+			throw new SolnovanException("Error loading audit database contents", Environment.StackTrace);
+		}
 
 		//Close database
 		try{_accessDB.CloseConnection();}
@@ -95,7 +96,10 @@ public class AuditDatabase{
 		// TOP 1 keeps the read small while still returning the full column schema, even when AUDIT
 		// holds no rows.
 		try{resultsDT = _accessDB.ExecuteQuery("SELECT TOP 1 * FROM [AUDIT]");}
-		catch{throw new SolnovanException("Error loading audit database default data", Environment.StackTrace);}
+		catch{
+			_accessDB.CloseConnection();
+			throw new SolnovanException("Error loading audit database default data", Environment.StackTrace);
+		}
 
 		//Close database
 		try{_accessDB.CloseConnection();}

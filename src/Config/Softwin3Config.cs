@@ -107,15 +107,21 @@ namespace Talrilia.EllaRix.Config{
 				AddDatabase(softwin3Database);
 				#endregion
 
+				// The source ID is converted to an integer before it is put into the SQL; a
+				// non-numeric ID closes the connection and throws.
+				int sourceID = 0;
+				try{sourceID = Convert.ToInt32(softwin3Database.ID);}
+				catch{
+					accessBD.CloseConnection();
+					throw new SolnovanException("Invalid source ID", softwin3Database.ID, Environment.StackTrace);
+				}
+
 				//Create new query
 				if(!tableReferenceIDExists){
-					// The source ID is converted to an integer before it is put into the SQL, so a
-					// non-numeric ID throws a FormatException here, after the database has been
-					// added and with the connection left open.
-					queryString = string.Format("SELECT [ID],[NAME] FROM [TABLES] WHERE [SOURCE_ID]={0}", Convert.ToInt32(softwin3Database.ID));
+					queryString = string.Format("SELECT [ID],[NAME] FROM [TABLES] WHERE [SOURCE_ID]={0}", sourceID);
 				}
 				else{
-					queryString = string.Format("SELECT [ID],[NAME],[TABLE_TYPE],[REFERENCE_ID] FROM [TABLES] WHERE [SOURCE_ID]={0}", Convert.ToInt32(softwin3Database.ID));
+					queryString = string.Format("SELECT [ID],[NAME],[TABLE_TYPE],[REFERENCE_ID] FROM [TABLES] WHERE [SOURCE_ID]={0}", sourceID);
 				}
 
 				//Execute query
@@ -175,10 +181,12 @@ namespace Talrilia.EllaRix.Config{
 					}
 				}
 			}
+			//Close config database
+			accessBD.CloseConnection();
 			#region Validate reference fields
 			// Validation runs only after everything is loaded, because a reference may point to a
-			// field in a later table or source. The first bad reference throws with the connection
-			// still open and the partly loaded data kept.
+			// field in a later table or source. The first bad reference throws with the partly
+			// loaded data kept.
 			foreach(Softwin3Database softwin3Database in _databaseArray){
 				foreach(Softwin3Table softwin3Table in softwin3Database.TableArray){
 					if(tableReferenceIDExists){
@@ -202,8 +210,6 @@ namespace Talrilia.EllaRix.Config{
 				}
 			}
 			#endregion
-			//Close config database
-			accessBD.CloseConnection();
 		}
 		#endregion
 

@@ -176,6 +176,7 @@ namespace Talrilia.EllaRix.Config.Database {
 			// The value is looked up by the database name. A missing value returns null.
 			try{return (string)keyStrings.GetValue(Name);}
 			catch(System.Exception e){throw new SolnovanException("Error reading registry key value", Name, e);}
+			finally{if(keyStrings != null){keyStrings.Close();}}
 		}
 		#endregion
 		#region Method: GetDatabaseConnection
@@ -189,6 +190,7 @@ namespace Talrilia.EllaRix.Config.Database {
 		public SolnovanDB GetDatabaseConnection(){
 			//Get connection string from registry for database
 			string connection = GetConnectionString(Registry.CurrentUser);
+			if(connection == null){throw new SolnovanException("Error reading registry key value", Name, Environment.StackTrace);}
 			SolnovanDB db = null;
 			//Create access database connection
 			if(connection.IndexOf("Microsoft.Jet.OLEDB.4.0") >= 0){
