@@ -52,11 +52,11 @@ namespace Talrilia.EllaRix.Config{
 			if(!File.Exists(filePath)){throw new SolnovanException("File does not exist", filePath, Environment.StackTrace);}
 
 			//Open the config database
-			AccessDB accessBD = new AccessDB();
-			accessBD.DatabasePath = filePath;
+			AccessDB accessDB = new AccessDB();
+			accessDB.DatabasePath = filePath;
 			// The connection is opened before Reset, so a file that cannot be opened leaves the
 			// previously loaded configuration intact.
-			try{accessBD.OpenConnection();}
+			try{accessDB.OpenConnection();}
 			catch{throw new SolnovanException("Error opening config database", filePath, Environment.StackTrace);}
 
 			//Reset
@@ -68,15 +68,15 @@ namespace Talrilia.EllaRix.Config{
 			// early with the connection closed.
 			string queryString = "SELECT [ID],[NAME] FROM [SOURCES]";
 			DataTable dataTable = null;
-			try{dataTable = accessBD.ExecuteQuery(queryString);}
+			try{dataTable = accessDB.ExecuteQuery(queryString);}
 			catch{
-				accessBD.CloseConnection();
+				accessDB.CloseConnection();
 				throw new SolnovanException("Error loading database information", queryString, Environment.StackTrace);
 			}
 
 			// Older config files lack REFERENCE_ID in TABLES; the column test picks which query
 			// shape is used below, and the name match ignores case.
-			DataTable dataTableTableInfo = accessBD.GetTableStructure("TABLES");
+			DataTable dataTableTableInfo = accessDB.GetTableStructure("TABLES");
 			tableReferenceIDExists = false;
 			foreach(DataColumn dataColumn in dataTableTableInfo.Columns){
 				if(String.Compare(	dataColumn.ColumnName,
@@ -88,7 +88,7 @@ namespace Talrilia.EllaRix.Config{
 
 			// FIELDS is checked separately, so a file may carry the reference column in one table
 			// and not the other.
-			dataTableTableInfo = accessBD.GetTableStructure("FIELDS");
+			dataTableTableInfo = accessDB.GetTableStructure("FIELDS");
 			bool fieldReferenceIDExists = false;
 			foreach(DataColumn dataColumn in dataTableTableInfo.Columns){
 				if(String.Compare(	dataColumn.ColumnName,
@@ -112,7 +112,7 @@ namespace Talrilia.EllaRix.Config{
 				int sourceID = 0;
 				try{sourceID = Convert.ToInt32(softwin3Database.ID);}
 				catch{
-					accessBD.CloseConnection();
+					accessDB.CloseConnection();
 					throw new SolnovanException("Invalid source ID", softwin3Database.ID, Environment.StackTrace);
 				}
 
@@ -125,24 +125,24 @@ namespace Talrilia.EllaRix.Config{
 				}
 
 				//Execute query
-				DataTable dataTable2 = null;
-				try{dataTable2 = accessBD.ExecuteQuery(queryString);}
+				DataTable dataTableTables = null;
+				try{dataTableTables = accessDB.ExecuteQuery(queryString);}
 				catch{
-					accessBD.CloseConnection();
+					accessDB.CloseConnection();
 					throw new SolnovanException("Error loading table information", queryString, Environment.StackTrace);
 				}
 
 				//Process tables
-				foreach(DataRow dataRow2 in dataTable2.Rows){
+				foreach(DataRow dataRowTable in dataTableTables.Rows){
 					#region Add Table
 					Softwin3Table softwin3Table = new Softwin3Table();
-					softwin3Table.Name = SafeConvert.ToString(dataRow2["NAME"], "");
-					softwin3Table.ID = SafeConvert.ToString(dataRow2["ID"], "");
+					softwin3Table.Name = SafeConvert.ToString(dataRowTable["NAME"], "");
+					softwin3Table.ID = SafeConvert.ToString(dataRowTable["ID"], "");
 					if(tableReferenceIDExists){
 						// TABLE_TYPE falls back to 0 when the value is null or cannot be
 						// converted.
-						softwin3Table.TableType = (DatabaseTableType)SafeConvert.ToInt32(dataRow2["TABLE_TYPE"], 0);
-						softwin3Table.ReferenceID = SafeConvert.ToString(dataRow2["REFERENCE_ID"], "");
+						softwin3Table.TableType = (DatabaseTableType)SafeConvert.ToInt32(dataRowTable["TABLE_TYPE"], 0);
+						softwin3Table.ReferenceID = SafeConvert.ToString(dataRowTable["REFERENCE_ID"], "");
 					}
 					softwin3Database.AddTable(softwin3Table);
 					#endregion
@@ -156,25 +156,25 @@ namespace Talrilia.EllaRix.Config{
 					}
 
 					//Execute query
-					DataTable dataTable3 = null;
-					try{dataTable3 = accessBD.ExecuteQuery(queryString);}
+					DataTable dataTableFields = null;
+					try{dataTableFields = accessDB.ExecuteQuery(queryString);}
 					catch{
-						accessBD.CloseConnection();
+						accessDB.CloseConnection();
 						throw new SolnovanException("Error loading field information", queryString, Environment.StackTrace);
 					}
 
-					foreach(DataRow dataRow3 in dataTable3.Rows){
+					foreach(DataRow dataRowField in dataTableFields.Rows){
 						#region Add Field
 						Softwin3Field softwin3Field = new Softwin3Field();
-						softwin3Field.Name = SafeConvert.ToString(dataRow3["NAME"], "");
-						softwin3Field.ID = SafeConvert.ToString(dataRow3["ID"], "");
-						softwin3Field.DataType = new Softwin3DataType(SafeConvert.ToString(dataRow3["TYPE"], ""));
-						softwin3Field.Size = SafeConvert.ToInt32(dataRow3["SIZE"], 0);
-						softwin3Field.Default = SafeConvert.ToString(dataRow3["DEFAULT"], "");
-						softwin3Field.Index = SafeConvert.ToInt32(dataRow3["INDEX"], 0);
-						softwin3Field.Description = SafeConvert.ToString(dataRow3["HELP"], "");
+						softwin3Field.Name = SafeConvert.ToString(dataRowField["NAME"], "");
+						softwin3Field.ID = SafeConvert.ToString(dataRowField["ID"], "");
+						softwin3Field.DataType = new Softwin3DataType(SafeConvert.ToString(dataRowField["TYPE"], ""));
+						softwin3Field.Size = SafeConvert.ToInt32(dataRowField["SIZE"], 0);
+						softwin3Field.Default = SafeConvert.ToString(dataRowField["DEFAULT"], "");
+						softwin3Field.Index = SafeConvert.ToInt32(dataRowField["INDEX"], 0);
+						softwin3Field.Description = SafeConvert.ToString(dataRowField["HELP"], "");
 						if(fieldReferenceIDExists){
-							softwin3Field.ReferenceID = SafeConvert.ToString(dataRow3["REFERENCE_ID"], "");
+							softwin3Field.ReferenceID = SafeConvert.ToString(dataRowField["REFERENCE_ID"], "");
 						}
 						softwin3Table.AddField(softwin3Field);
 						#endregion
@@ -182,7 +182,7 @@ namespace Talrilia.EllaRix.Config{
 				}
 			}
 			//Close config database
-			accessBD.CloseConnection();
+			accessDB.CloseConnection();
 			#region Validate reference fields
 			// Validation runs only after everything is loaded, because a reference may point to a
 			// field in a later table or source. The first bad reference throws with the partly
@@ -233,22 +233,22 @@ namespace Talrilia.EllaRix.Config{
 			if(filePath == null || filePath.Length == 0){filePath = "C:\\softwin3\\config\\editor.mdb";}
 
 			//Open the editor database
-			AccessDB accessBD = new AccessDB();
-			accessBD.DatabasePath = filePath;
-			try{accessBD.OpenConnection();}
+			AccessDB accessDB = new AccessDB();
+			accessDB.DatabasePath = filePath;
+			try{accessDB.OpenConnection();}
 			catch{throw new SolnovanException("Error opening connection to Editor Database", Environment.StackTrace);}
 
 			//Check for user password
 			DataTable dataTable = null;
 			// The user name is quoted as a literal, with single quotes doubled.
-			try{dataTable = accessBD.ExecuteQuery(string.Format("SELECT [PASSWORD] FROM [USERS] WHERE [NAME]='{0}'", userName.Replace("'", "''")));}
+			try{dataTable = accessDB.ExecuteQuery(string.Format("SELECT [PASSWORD] FROM [USERS] WHERE [NAME]='{0}'", userName.Replace("'", "''")));}
 			catch{
-				accessBD.CloseConnection();
+				accessDB.CloseConnection();
 				throw new SolnovanException("Error loading user password value", userName, Environment.StackTrace);
 			}
 
 			//Close database and release resources
-			accessBD.CloseConnection();
+			accessDB.CloseConnection();
 
 			//Validate results
 			if(dataTable.Rows.Count != 1){return false;}
