@@ -454,7 +454,7 @@ namespace Talrilia.EllaRix.ExternalLink
 				if (commSocket.Available > 0)
 				{
 					// Declare a receive comm
-					sendBuffer = new Byte[commSocket.Available];
+					Byte[] receiveBuffer = new Byte[commSocket.Available];
 					int receivedSize=0;
 
 					// Attempt to read the data
@@ -462,7 +462,7 @@ namespace Talrilia.EllaRix.ExternalLink
 					{
 						// The buffer is sized from Available, and a receive failure leaves
 						// receivedSize at 0 and the bytes unprocessed.
-						receivedSize = commSocket.Receive(sendBuffer, sendBuffer.Length, SocketFlags.None);
+						receivedSize = commSocket.Receive(receiveBuffer, receiveBuffer.Length, SocketFlags.None);
 					}
 					catch(Exception ex)
 					{
@@ -472,7 +472,7 @@ namespace Talrilia.EllaRix.ExternalLink
 					// See if we have any incoming data to process
 					if (receivedSize > 0)
 					{
-						ProcessBufferData(sendBuffer, receivedSize);
+						ProcessBufferData(receiveBuffer, receivedSize);
 
 						// Update last data transfer
 						lastSocketCommTime = DateTime.Now;
