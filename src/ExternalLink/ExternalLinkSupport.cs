@@ -95,7 +95,7 @@ namespace Talrilia.EllaRix.ExternalLink
 				// Convert.ToByte throws OverflowException for any character above 255, so messages
 				// must stay within single-byte characters.
 				nextByte = Convert.ToByte(message[i]);
-				checkSum += Convert.ToInt32(nextByte);
+				checkSum += nextByte;
 			}
 			
 			//extract last 2 digits

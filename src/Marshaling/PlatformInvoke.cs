@@ -152,7 +152,7 @@ namespace Talrilia.EllaRix.Marshaling
             else if (returnValue == PINVOKE_RETURN_SUCCESS_WITH_MESSAGE)
             {
                 // Execution succeeded, but message waiting
-                throw new SolnovanException("Function successful, with a message", (Int32)0, Environment.StackTrace);
+                throw new SolnovanException("Function successful, with a message", 0, Environment.StackTrace);
  		    }
             else
             {

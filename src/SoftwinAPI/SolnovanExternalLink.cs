@@ -113,7 +113,7 @@ namespace Talrilia.EllaRix.SoftwinAPI
 				//start external link with 1 second resolution
 				_externalLink.StartWorker(1000);
 			}
-			catch(Exception e) 
+			catch
 			{
 				throw new SolnovanException("Error starting External Link Process", Environment.StackTrace);
 			}
@@ -634,11 +634,9 @@ namespace Talrilia.EllaRix.SoftwinAPI
 			{
 				for(int i = 0; i < databaseSelect.FieldDataList.Count; i++)
 				{
-					Softwin3FieldData dataValue = (Softwin3FieldData)databaseSelect.FieldDataList.GetItem(i);
-					
 					// Response values are placed by position, not by column name, so the column
 					// order from CreateDataTableContainer must match FieldDataList order.
-					table.Rows[0][i] = Convert.ToString(responseParameters[i]);
+					table.Rows[0][i] = responseParameters[i];
 				}
 			}
 			catch(Exception e)
